@@ -26,7 +26,7 @@ namespace Utils
         else
         {
           // Any other character marks a correction unless it is found in spezChars below.
-          Correction = true ;
+          bool removed = true ;
 
           if ( spezChars != null )
           {
@@ -36,14 +36,12 @@ namespace Utils
               if ( Ch == (char) Sch )
               {
                 sb.Append( Ch ) ;
-                // Resets the flag, so an allowed special character after an earlier removal clears
-                // that earlier result too; the return value reflects only the last
-                // non-alphanumeric character.
-                Correction = false ;
+                removed = false ;
                 break ;
               }
             }
           }
+          Correction |= removed ;
         }
       }
       // The caller's string is always replaced, even when nothing was removed.
