@@ -4,8 +4,8 @@ using AlsaRel;
 
 
 using Utils;  
-using AlsaRel.BaseDataTypes;
-using NovaxTypes;
+using static AlsaRel.BaseDataTypes;
+using static zaldaVia.NovaxTypes;
 
 namespace zaldaVia {
   /// <summary>
