@@ -104,7 +104,7 @@ namespace zaldaVia {
       get {
         // WRN_ranCorr means the dummy value was stored despite lying outside the sensor formula,
         // so callers may treat it as success.
-        return ErrorCodeAsInt == (int)((int)ErrorsProf.ErrProfile.WRN_ranCorr);
+        return ErrorCodeAsInt == (int)ErrorsProf.ErrProfile.WRN_ranCorr;
       }
     }
 
@@ -113,7 +113,7 @@ namespace zaldaVia {
     /// </summary>
     public bool IsNotSupported {
       get {
-        return ErrorCodeAsInt == (int)((int)ErrorsProf.ErrProfile.NotSupported);
+        return ErrorCodeAsInt == (int)ErrorsProf.ErrProfile.NotSupported;
       }
     }
 
@@ -123,7 +123,7 @@ namespace zaldaVia {
     /// </summary>
     public bool IsPswError {
       get {
-        return ErrorCodeAsInt == (int)((int)ErrorsProf.ErrProfile.Psw);
+        return ErrorCodeAsInt == (int)ErrorsProf.ErrProfile.Psw;
       }
     }
 
