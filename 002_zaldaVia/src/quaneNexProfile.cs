@@ -87,8 +87,8 @@ namespace zaldaVia {
       byte[] buffReturn;
       // The request result is wrapped first so a transport error is returned as is; the conversion
       // result replaces it only after a successful request.
-      var res = SendRequest(opcode, index, null, out buffReturn, numericConverter.ByteBuffSize); ec = new ErrorsProf(res); 
-      if (res.IsOk) {
+      ec = new ErrorsProf(SendRequest(opcode, index, null, out buffReturn, numericConverter.ByteBuffSize));
+      if (ec.IsOk) {
         ec = new ErrorsProf(numericConverter.FromByteBuff(buffReturn, 0) as ErrorsNovax);
         val = numericConverter.Value;
       }
@@ -253,7 +253,6 @@ namespace zaldaVia {
     /// password is to be chosen by user later in Kommunikationssoftware
     /// </summary>
     public ErrorsProf SetDumValTempPsw(string psw)  {
-      ErrorsProf ec = new ErrorsProf();
       STRf np = new STRf(20);
       np.Value = psw;
       np.ExceptionIfTooLong = false;
