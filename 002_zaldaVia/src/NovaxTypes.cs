@@ -87,7 +87,7 @@ public class NovaxTypes : BaseDataTypes
         {
             get
             {
-                RefEntryIndex.SpezRefEntryIndex[] ret = new RefEntryIndex.SpezRefEntryIndex[15];
+                RefEntryIndex.SpezRefEntryIndex[] ret = new RefEntryIndex.SpezRefEntryIndex[_RefEntryIndex.Length];
                 for (int i = 0; i < ret.Length; i++)
                     ret[i] = (RefEntryIndex.SpezRefEntryIndex)_RefEntryIndex.Value[i].Value;
                 return ret;
