@@ -366,8 +366,8 @@ public class NovaxTypes : BaseDataTypes
             // Two UInt16 slots are registered between Caltemp and Calinstr and are never exposed,
             // so they only take up room in the record. Each element is created here so the array
             // has an object to write and read. Removing them shifts Calinstr by four bytes.
-            NovaxArray<Numeric<UInt16>> t = th.RegNewProperty(new NovaxArray<Numeric<UInt16>>(2));
-            for (int i = 0; i < t.Length; i++) t[i] = new Numeric<UInt16>();
+            NovaxArray<Numeric<UInt16>> reserved = th.RegNewProperty(new NovaxArray<Numeric<UInt16>>(2));
+            for (int i = 0; i < reserved.Length; i++) reserved[i] = new Numeric<UInt16>();
             Calinstr = th.RegNewProperty(new STRf(senseepstrSize));
         }
         #region INovaxConverter Members
